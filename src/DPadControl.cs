@@ -1,0 +1,23 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+public class DPadControl : MonoBehaviour
+{
+	public static DPadControl Instance;
+	public List<GameObject> Directs;
+	public GameObject Current;
+	void Awake()
+	{
+		Instance = this;
+	}
+	public void Set(int index)
+	{
+		Current.SetActive(false);
+		Current = Directs[index];
+		Current.gameObject.SetActive(true);
+	}
+	public void Reset()
+	{
+		Current.SetActive(false);
+	}
+}
