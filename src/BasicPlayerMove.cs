@@ -112,7 +112,7 @@ public class BasicPlayerMove : MonoBehaviour
         }
     }
 
-    private Vector3 GetDirectionVector(MoveDirection direction)
+    protected Vector3 GetDirectionVector(MoveDirection direction)
     {
         switch (direction)
         {

@@ -349,6 +349,7 @@ public class ManagerController : MonoBehaviour
                     item.gameObject.SetActive(false);
                     item.GetComponent<SpriteRenderer>().sortingOrder = 2;
                     RocksProtect.Add(item);
+                    RockPos.Add(new PosInfor(i, j, _id));
                 }
             }
         }
