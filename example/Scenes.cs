@@ -111,7 +111,6 @@ public static class Scenes
 
         var bullet = Obj("Bullet", active: false);
         var shot = bullet.AddComponent<Bullet>();
-        bullet.AddComponent<SpriteRenderer>();
         bullet.AddComponent<Rigidbody2D>();
         Box(bullet, 0.06f, 0.06f);
         shot.Child = Obj("Child", bullet.transform);
@@ -123,14 +122,10 @@ public static class Scenes
         manager.ScorePrefab.AddComponent<ScoreView>();
         manager.ScorePrefab.AddComponent<Text>();
         manager.InitTankPrefab = Obj("InitTank", active: false);
-        manager.InitTankPrefab.AddComponent<Animator>();
         manager.BuzzEffect = Obj("BuzzEffect", active: false);
+        manager.BuzzEffect.AddComponent<BuzzAnimation>();
         manager.BuzzEffect2 = Obj("BuzzEffect2", active: false);
-        foreach (var buzz in new[] { manager.BuzzEffect, manager.BuzzEffect2 })
-        {
-            buzz.AddComponent<Animator>();
-            buzz.AddComponent<BuzzAnimation>();
-        }
+        manager.BuzzEffect2.AddComponent<BuzzAnimation>();
 
         var enemies = new[] { typeof(Enemy1), typeof(Enemy2), typeof(Enemy3), typeof(Enemy4) }.Select((type, i) =>
         {
@@ -139,7 +134,6 @@ public static class Scenes
             enemy.EnemyName = go.name;
             enemy.EScore = 100 * (i + 1);
             go.AddComponent<Animator>();
-            go.AddComponent<SpriteRenderer>();
             go.AddComponent<Rigidbody2D>();
             Box(go, 0.22f, 0.22f);
             var sensor = Obj("Front", go.transform, 0, 0.24f);
@@ -154,10 +148,9 @@ public static class Scenes
         Box(gift, 0.24f, 0.24f);
         manager.GiftPrefab = gift;
         manager.GameOverAni = Obj("GameOverAni", active: false);
-        manager.GameOverAni.AddComponent<Animator>();
 
-        Obj("Door1", null, 0, -1.7f).AddComponent<SpriteRenderer>();
-        Obj("Door2", null, 0, 1.7f).AddComponent<SpriteRenderer>();
+        Obj("Door1", null, 0, -1.7f);
+        Obj("Door2", null, 0, 1.7f);
         var castle = Obj("Castle", null, -0.12f, -3.24f, "Castle");
         castle.AddComponent<SpriteRenderer>();
         castle.AddComponent<Castle>().ImgDie = Blank("CastleDie");

@@ -10,24 +10,15 @@ public class EnemyManager : MonoBehaviour
 	public List<GameObject> EnemyPrefabs;
 	public List<Vector2> SpawnPoints;
 	public bool Look;
-	public int NumTank;
-	public int MaxOnMap;
-	public float SpawnTime;
+	public float SpawnTime = 3f;
 	float _time;
 	int _spawnIndex;
 	bool _spawning;
 
-	public EnemyManager()
-	{
-		NumTank = 20;
-		MaxOnMap = 4;
-		SpawnTime = 3f;
-	}
-
 	void Awake()
 	{
 		Instance = this;
-		for (int i = 0; i < NumTank; i++)
+		for (int i = 0; i < 20; i++)
 		{
 			Tanks.Add(new TankInfor { Tank = "Enemy" + Random.Range(1, 5), Level = "1", IsSpecial = i % 4 == 3 });
 		}
@@ -35,7 +26,7 @@ public class EnemyManager : MonoBehaviour
 
 	void Update()
 	{
-		if (_spawning || Tanks.Count == 0 || Enemys.Count >= MaxOnMap)
+		if (_spawning || Tanks.Count == 0 || Enemys.Count >= 4)
 		{
 			return;
 		}

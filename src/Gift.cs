@@ -5,12 +5,7 @@ using DG.Tweening;
 public class Gift : MonoBehaviour
 {
 	public int Type;
-	public float Duration;
-
-	public Gift()
-	{
-		Duration = 10f;
-	}
+	public float Duration = 10f;
 
 	public void SetType(int type)
 	{

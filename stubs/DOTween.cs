@@ -13,7 +13,7 @@ namespace DG.Tweening
         internal static readonly List<Tween> All = new List<Tween>();
         internal Transform Target;
         internal Vector3 From, To;
-        internal bool X, Y, Z, Paused;
+        internal bool X, Y, Paused;
         internal float Duration, Elapsed;
         Action _complete;
 
@@ -30,7 +30,6 @@ namespace DG.Tweening
                 var p = t.Target.position;
                 if (t.X) p.x = t.From.x + (t.To.x - t.From.x) * k;
                 if (t.Y) p.y = t.From.y + (t.To.y - t.From.y) * k;
-                if (t.Z) p.z = t.From.z + (t.To.z - t.From.z) * k;
                 t.Target.position = p;
                 if (k < 1) continue;
                 All.Remove(t);
@@ -42,16 +41,16 @@ namespace DG.Tweening
 
     public static class ShortcutExtensions
     {
-        static Tween Start(Transform target, Vector3 to, bool x, bool y, bool z, float duration)
+        static Tween Start(Transform target, Vector3 to, bool x, bool y, float duration)
         {
-            var t = new Tween { Target = target, From = target.position, To = to, X = x, Y = y, Z = z, Duration = duration };
+            var t = new Tween { Target = target, From = target.position, To = to, X = x, Y = y, Duration = duration };
             Tween.All.Add(t);
             return t;
         }
 
-        public static Tween DOMove(this Transform target, Vector3 to, float duration) => Start(target, to, true, true, true, duration);
-        public static Tween DOMoveX(this Transform target, float to, float duration) => Start(target, new Vector3(to, 0), true, false, false, duration);
-        public static Tween DOMoveY(this Transform target, float to, float duration) => Start(target, new Vector3(0, to), false, true, false, duration);
+        public static Tween DOMove(this Transform target, Vector3 to, float duration) => Start(target, to, true, true, duration);
+        public static Tween DOMoveX(this Transform target, float to, float duration) => Start(target, new Vector3(to, 0), true, false, duration);
+        public static Tween DOMoveY(this Transform target, float to, float duration) => Start(target, new Vector3(0, to), false, true, duration);
         public static void DOKill(this Transform target) => Tween.All.RemoveAll(t => t.Target == target);
         public static void DOPause(this Transform target) { foreach (var t in Tween.All) if (t.Target == target) t.Paused = true; }
         public static void DOPlay(this Transform target) { foreach (var t in Tween.All) if (t.Target == target) t.Paused = false; }

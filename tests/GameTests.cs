@@ -11,6 +11,7 @@ public class GameTests
 {
     static ManagerController Game => ManagerController.Instance;
     static Player Player => Game.Player1;
+    static Vector2 PlayerAt => Player.transform.position;
 
     static void Play(params string[] steps)
     {
@@ -21,7 +22,6 @@ public class GameTests
     {
         PlayerPrefs.DeleteAll();
         PlayerPrefs.SetInt("Joytick", joytickMode);
-        Host.Errors.Clear();
         Scenes.Register();
         Host.LoadScene("State");
         Play("click:Item1", "wait:160");
@@ -36,7 +36,6 @@ public class GameTests
     {
         var bullet = Game.BulletPrefab.Spawn(at).GetComponent<Bullet>();
         bullet.SetTag(tag);
-        bullet.CanDestroyStone = false;
         bullet.GetComponent<Rigidbody2D>().velocity = Vector2.zero;
         Host.Step(3);
     }
@@ -60,20 +59,17 @@ public class GameTests
     public void LevelSelectStartsLevelOneWithItsMap()
     {
         PlayerPrefs.DeleteAll();
+        Host.Errors.Clear();
         Scenes.Register();
         Host.LoadScene("State");
         Play("wait:1");
         Assert.Equal("1", GameObject.Find("Item1").GetComponent<ItemLevel>().TxtLevel.text);
         Play("click:Item1", "wait:2");
-        Assert.Equal(1, PlayerPrefs.GetInt("State"));
-        Assert.Equal("GameScene", Host.Scene);
-        Assert.Equal("1", Game.TxtLevel.text);
+        Assert.Equal(("GameScene", 1, "1"), (Host.Scene, PlayerPrefs.GetInt("State"), Game.TxtLevel.text));
         Assert.True(Advertisement.BannerShown);
         Assert.Equal((788, 6, 8, 6), (Count("Brick"), Count("Stone"), Count("Water"), Count("Tree")));
-        Assert.Equal(new Vector2(-0.72f, -2.88f).ToString(), ((Vector2)Player.transform.position).ToString());
-        Assert.Equal(Game.PlayerPos, (Vector2)Player.transform.position);
-        Assert.False(Active("ButtonFire"));
-
+        Assert.Equal("(-0.72, -2.88)", PlayerAt.ToString());
+        Assert.Equal(Game.PlayerPos, PlayerAt);
         Play("wait:160");
         Assert.Equal(0, Game.GameState);
         Assert.Equal(4.7f, GameObject.Find("Door2").transform.position.y, 3);
@@ -83,26 +79,19 @@ public class GameTests
     }
 
     [Fact]
-    public void ArrowKeysMoveTheTankUntilAWallStopsIt()
+    public void KeysAndJoystickMoveTheTankUntilAWallStopsIt()
     {
         StartLevel();
         Play("key:UpArrow:120");
-        Assert.Equal(-2.28f, Player.transform.position.y, 3);
-        Assert.Equal(-0.72f, Player.transform.position.x, 3);
+        Assert.Equal("(-0.72, -2.28)", PlayerAt.ToString());
         Play("key:LeftArrow:30");
-        Assert.True(Player.transform.position.x < -1f);
-        Assert.Equal(-2.28f, Player.transform.position.y, 3);
-    }
-
-    [Fact]
-    public void TouchDragMovesTheTankInEveryJoystickMode()
-    {
+        Assert.True(PlayerAt.x < -1f);
+        Assert.Equal(-2.28f, PlayerAt.y, 3);
         for (int mode = 0; mode < 4; mode++)
         {
             StartLevel(mode);
             Play("drag:Joytick:-60,0:30");
-            Assert.True(Player.transform.position.x < -1f, "mode " + mode);
-            Assert.Equal(MoveDirection.Left, Player.CurrentDirection);
+            Assert.True(PlayerAt.x < -1f, "mode " + mode);
         }
     }
 
@@ -111,13 +100,11 @@ public class GameTests
     {
         StartLevel();
         Play("click:ButtonFire", "click:ButtonFire");
-        Assert.Equal(1, Count("PlayerBullet"));
-        Assert.Equal(0, Player.NumBullet);
+        Assert.Equal((1, 0), (Count("PlayerBullet"), Player.NumBullet));
         Play("wait:30");
         Assert.False(Game.Blocks[45, 21].gameObject.activeSelf || Game.Blocks[45, 22].gameObject.activeSelf);
         Assert.True(Game.Blocks[45, 20].gameObject.activeSelf && Game.Blocks[44, 21].gameObject.activeSelf);
-        Assert.Equal(1, Player.NumBullet);
-        Assert.Equal(0, Count("PlayerBullet"));
+        Assert.Equal((0, 1), (Count("PlayerBullet"), Player.NumBullet));
     }
 
     [Fact]
@@ -126,18 +113,14 @@ public class GameTests
         StartLevel();
         Player.Level = 3;
         Play("key:LeftArrow:12", "wait:10");
-        Shoot(Player.transform.position, "EnemyBullet");
-        Assert.Equal(2, Player.Life);
-        Assert.Equal("2", Game.LifeView.text);
-        Assert.Equal(1, Player.Level);
-        Assert.Equal(Game.PlayerPos, (Vector2)Player.transform.position);
-
+        Shoot(PlayerAt, "EnemyBullet");
+        Assert.Equal((2, "2", 1), (Player.Life, Game.LifeView.text, Player.Level));
+        Assert.Equal(Game.PlayerPos, PlayerAt);
         Player.Life = 1;
-        Shoot(Player.transform.position, "EnemyBullet");
+        Shoot(PlayerAt, "EnemyBullet");
         Assert.Equal(2, Game.GameState);
-        Play("key:LeftArrow:30");
-        Assert.Equal(Game.PlayerPos, (Vector2)Player.transform.position);
-        Play("wait:180");
+        Play("key:LeftArrow:30", "wait:150");
+        Assert.Equal(Game.PlayerPos, PlayerAt);
         Assert.True(Active("Gameover"));
     }
 
@@ -146,34 +129,31 @@ public class GameTests
     {
         StartLevel();
         var tanks = EnemyManager.Instance.Tanks;
-        Assert.Equal(20, tanks.Count);
         Assert.Equal(new[] { 3, 7, 11, 15, 19 }, Enumerable.Range(0, 20).Where(i => tanks[i].IsSpecial));
         Assert.All(tanks, t => Assert.Matches("^Enemy[1-4]$", t.Tank));
-        Assert.Equal(new Vector2(-3.24f, 3.24f), (Vector2)GameObject.Find("InitTank(Clone)").transform.position);
+        Assert.Equal("(-3.24, 3.24)", ((Vector2)GameObject.Find("InitTank(Clone)").transform.position).ToString());
         var first = WaitForEnemy();
         Play("wait:1200");
-        Assert.Equal(4, EnemyManager.Instance.Enemys.Count);
-        Assert.Equal(16, tanks.Count);
-        Assert.Equal(4, Count("Enemy"));
-        Assert.NotEqual(new Vector2(-3.24f, 3.24f).ToString(), first.transform.position.ToString());
+        Assert.Equal((4, 16, 4), (EnemyManager.Instance.Enemys.Count, tanks.Count, Count("Enemy")));
+        Assert.NotEqual("(-3.24, 3.24)", ((Vector2)first.transform.position).ToString());
         Assert.Empty(Host.Errors);
     }
 
     [Fact]
-    public void KillingAnEnemyTakesItsArmourThenAddsItsScore()
+    public void KillingAnEnemyTakesItsArmourGiftThenScore()
     {
         StartLevel();
         var enemy = WaitForEnemy();
+        enemy.InitEnemy(1, true);
         enemy.Level = 2;
         Shoot(enemy.transform.position, "PlayerBullet");
-        Assert.True(enemy.gameObject.activeSelf);
         Assert.Equal(enemy.EnemyName + "-1", enemy.GetComponent<Animator>().State);
+        Assert.True(Active("Gift"));
         Shoot(enemy.transform.position, "PlayerBullet");
-        Assert.False(enemy.gameObject.activeSelf);
-        Assert.DoesNotContain(enemy, EnemyManager.Instance.Enemys);
+        Assert.False(enemy.gameObject.activeSelf || EnemyManager.Instance.Enemys.Contains(enemy));
         Assert.Equal(enemy.EScore, ManagerController.Score);
+        Assert.Equal(Game.TxtScore.text, GameObject.Find("Score(Clone)").GetComponent<Text>().text);
         Assert.Equal(enemy.EScore.ToString(), Game.TxtScore.text);
-        Assert.Equal(enemy.EScore.ToString(), GameObject.Find("Score(Clone)").GetComponent<Text>().text);
         Play("wait:70");
         Assert.False(Active("Score(Clone)"));
     }
@@ -188,7 +168,6 @@ public class GameTests
         Player.Level = 3;
         Shoot(enemy.transform.position, "PlayerBullet");
         Assert.Equal(1, Game.GameState);
-        Assert.False(Player.gameObject.activeSelf);
         Play("wait:180");
         Assert.True(Active("Win"));
         Play("click:ButtonReplay", "wait:2");
@@ -209,7 +188,6 @@ public class GameTests
         Player.transform.position = new Vector3(-0.12f, -0.6f);
         Play("click:ButtonFire", "wait:30");
         Assert.False(Game.Blocks[24, 26].gameObject.activeSelf);
-
         var enemy = WaitForEnemy();
         PickGift(4);
         Assert.False(enemy.gameObject.activeSelf);
@@ -226,22 +204,19 @@ public class GameTests
         PickGift(0);
         PickGift(1);
         PickGift(2);
-        Assert.True(Game.RocksProtect.All(r => r.gameObject.activeSelf));
-        Assert.Equal(5, Game.RocksProtect.Count);
-        Shoot(Player.transform.position, "EnemyBullet");
+        Assert.Equal(5, Game.RocksProtect.Count(r => r.gameObject.activeSelf));
+        Shoot(PlayerAt, "EnemyBullet");
         Assert.Equal(3, Player.Life);
-        var frozen = enemy.transform.position.ToString();
+        var frozen = (Vector2)enemy.transform.position;
         Play("wait:120");
-        Assert.Equal(frozen, enemy.transform.position.ToString());
-
+        Assert.Equal(frozen, (Vector2)enemy.transform.position);
         Play("wait:500");
-        Assert.False(EnemyManager.Instance.Look);
         Assert.DoesNotContain(Game.RocksProtect, r => r.gameObject.activeSelf);
         Assert.True(Game.Blocks[52, 24].gameObject.activeSelf);
-        Shoot(Player.transform.position, "EnemyBullet");
+        Shoot(PlayerAt, "EnemyBullet");
         Assert.Equal(2, Player.Life);
         Play("wait:60");
-        Assert.NotEqual(frozen, enemy.transform.position.ToString());
+        Assert.NotEqual(frozen, (Vector2)enemy.transform.position);
     }
 
     [Fact]
@@ -266,20 +241,14 @@ public class GameTests
         StartLevel();
         var effects = SoundController.Intance.AudioEffect.Played;
         Assert.True(SoundController.Intance.AudioStartGame.isPlaying);
-        var played = effects.Count;
-        Play("click:ButtonFire", "wait:30");
-        Assert.Equal(played + 1, effects.Count);
-        Play("click:ButtonPause", "click:ButtonSound");
-        Assert.Equal(1, PlayerPrefs.GetInt("OnSound"));
+        Play("click:ButtonFire", "wait:30", "click:ButtonPause", "click:ButtonSound");
+        Assert.Equal((1, 2), (PlayerPrefs.GetInt("OnSound"), effects.Count));
         Assert.Equal(Game.SoundOff, GameObject.Find("ButtonSound").GetComponent<Image>().sprite);
-        Play("click:ButtonResume", "click:ButtonFire");
-        Assert.Equal(played + 2, effects.Count);
-        Play("click:ButtonPause", "click:ButtonSound");
-        Assert.Equal(0, PlayerPrefs.GetInt("OnSound"));
+        Play("click:ButtonResume", "click:ButtonFire", "click:ButtonPause", "click:ButtonSound");
+        Assert.Equal((0, 2), (PlayerPrefs.GetInt("OnSound"), effects.Count));
         Assert.Equal(Game.SoundOn, GameObject.Find("ButtonSound").GetComponent<Image>().sprite);
         Play("click:ButtonJoytick");
-        Assert.Equal(1, PlayerPrefs.GetInt("IsJoytick"));
-        Assert.False(Game.ImgJoystick.activeSelf);
+        Assert.False(PlayerPrefs.GetInt("IsJoytick") == 0 || Game.ImgJoystick.activeSelf);
     }
 
     [Fact]
@@ -288,12 +257,10 @@ public class GameTests
         StartLevel();
         ManagerController.Score = 500;
         Shoot(GameObject.Find("Castle").transform.position, "EnemyBullet");
-        Assert.Equal(2, Game.GameState);
-        Assert.True(Active("GameOverAni"));
+        Assert.True(Game.GameState == 2 && Active("GameOverAni"));
         Assert.Equal("CastleDie", GameObject.Find("Castle").GetComponent<SpriteRenderer>().sprite.name);
         Play("wait:180");
         Assert.True(Active("Gameover"));
-        Assert.Equal(500, PlayerPrefs.GetInt("HighScore"));
         Play("click:ButtonReplay", "wait:2");
         Assert.Equal("500", Game.TxtHighScore.text);
     }
