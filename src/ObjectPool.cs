@@ -15,6 +15,7 @@ public static class ObjectPool
 	{
 		List<GameObject> list;
 		GameObject obj;
+		_recycled.GetValueOrDefault(prefab)?.RemoveAll(o => o == null); // pooled objects are destroyed with their scene
 		if (_recycled.TryGetValue(prefab, out list) && list.Count > 0)
 		{
 			obj = list[list.Count - 1];
