@@ -19,7 +19,7 @@ public class DrawRaycast : MonoBehaviour
 	}
 	void FixedUpdate()
 	{
-		Debug.DrawLine(transform.position, transform.position + GetDircetionVector(Direction) * _distance, (Hit == false) ? Color.blue : Color.red);
+		Debug.DrawLine(transform.position, transform.position + GetDirectionVector(Direction) * _distance, (Hit == false) ? Color.blue : Color.red);
 	}
 	public void CheckCollition()
 	{
@@ -29,7 +29,7 @@ public class DrawRaycast : MonoBehaviour
 		}
 		Hit = false; 
 		hitObj = null;
-		raycastHit2DArray = Physics2D.BoxCastAll(transform.position, BoxSize, 0,GetDircetionVector(Direction), _distance);
+		raycastHit2DArray = Physics2D.BoxCastAll(transform.position, BoxSize, 0,GetDirectionVector(Direction), _distance);
 		foreach(var hit in raycastHit2DArray)
 		{
 			if (hit.collider.tag == "Brick" || 
@@ -44,7 +44,7 @@ public class DrawRaycast : MonoBehaviour
 			}
 		}
 	}
-	Vector3 GetDircetionVector(MoveDirection direction)
+	Vector3 GetDirectionVector(MoveDirection direction)
 	{
 		switch (direction)
 		{
