@@ -34,9 +34,9 @@ public class BasicPlayerMove : MonoBehaviour
 
     public virtual void Update()
     {
-        foreach (var VARIABLE in Raycasts)
+        foreach (var raycast in Raycasts)
         {
-            VARIABLE.CheckCollition();
+            raycast.CheckCollition();
         }
     }
 
@@ -44,28 +44,24 @@ public class BasicPlayerMove : MonoBehaviour
     {
         IsMoving = true;
 
-        var _direction = direction;
-
         CurrentDirection = direction;
-        foreach (var VARIABLE in Raycasts)
+        foreach (var raycast in Raycasts)
         {
-            VARIABLE.CheckCollition();
+            raycast.CheckCollition();
         }
 
         {
-            var left = true;
-
             if (Raycasts != null)
             {
                 var raycasts = new DrawRaycast[2];
                 var len = 0;
                 bool can = false;
-                foreach (var VARIABLE in Raycasts)
+                foreach (var raycast in Raycasts)
                 {
-                    if (VARIABLE.Direction == _direction)
+                    if (raycast.Direction == direction)
 
                     {
-                        raycasts[len] = VARIABLE;
+                        raycasts[len] = raycast;
                         len++;
                         can = true;
                     }
@@ -84,11 +80,11 @@ public class BasicPlayerMove : MonoBehaviour
             if (IsMoving && moving)
             {
                 moving = false;
-                transform.DOMove(transform.position + GetDirectionVector(_direction) * 0.12f, 0.1f)
+                transform.DOMove(transform.position + GetDirectionVector(direction) * ManagerController.Instance.BlockSize, 0.1f)
                     .SetEase(Ease.Linear).OnComplete(() => { moving = true; });
             }
 
-            CurrentDirection = _direction;
+            CurrentDirection = direction;
 
             if (CurrentDirection == MoveDirection.Left)
             {
