@@ -15,7 +15,7 @@ public class BasicPlayerMove : MonoBehaviour
     public float CellSize;
     public bool moving;
 
-    [NonSerialized] List<Vector3> _directScale = new List<Vector3>()
+    [NonSerialized] List<Vector3> _directAngles = new List<Vector3>()
         {new Vector3(0, 0, 0), new Vector3(0, 0, 180), new Vector3(0, 0, -90), new Vector3(0, 0, 90)};
     public BasicPlayerMove()
     {
@@ -88,19 +88,19 @@ public class BasicPlayerMove : MonoBehaviour
 
             if (CurrentDirection == MoveDirection.Left)
             {
-               Player._ani.transform.eulerAngles = _directScale[3];
+               Player._ani.transform.eulerAngles = _directAngles[3];
             }
             else if (CurrentDirection == MoveDirection.Right)
             {
-                Player._ani.transform.eulerAngles = _directScale[2];
+                Player._ani.transform.eulerAngles = _directAngles[2];
             }
             else if (CurrentDirection == MoveDirection.Up)
             {
-                Player._ani.transform.eulerAngles = _directScale[0];
+                Player._ani.transform.eulerAngles = _directAngles[0];
             }
             else if (CurrentDirection == MoveDirection.Down)
             {
-                Player._ani.transform.eulerAngles = _directScale[1];
+                Player._ani.transform.eulerAngles = _directAngles[1];
 
             }
 

@@ -20,7 +20,7 @@ public class Enemy : MonoBehaviour
 	public float BulletSpeed;
 	public MoveDirection Direct;
 	public List<Collider2D> _colliders;
-	List<Vector3> _directScale;
+	List<Vector3> _directAngles;
 	public Enemy()
 	{
 		MoveSpeed = 0.21f;
@@ -33,7 +33,7 @@ public class Enemy : MonoBehaviour
 		BulletSpeed = 1.5f;
 		
 		_colliders = new List<Collider2D>();
-		_directScale = new List<Vector3>()
+		_directAngles = new List<Vector3>()
 	{
 		new Vector3(0, 0, 0),
 		new Vector3(0, 0, 180),
@@ -126,7 +126,7 @@ public class Enemy : MonoBehaviour
 	IEnumerator MoveUp()
 	{
 		Direct = MoveDirection.Up;
-		transform.eulerAngles = _directScale[0];
+		transform.eulerAngles = _directAngles[0];
 		yield return new WaitForFixedUpdate();
 		if (_colliders.CheckCount())
 		{
@@ -145,7 +145,7 @@ public class Enemy : MonoBehaviour
 	IEnumerator MoveDown()
 	{
 		Direct = MoveDirection.Down;
-		transform.eulerAngles = _directScale[1];
+		transform.eulerAngles = _directAngles[1];
 		yield return new WaitForFixedUpdate();
 		if (_colliders.CheckCount())
 		{
@@ -164,7 +164,7 @@ public class Enemy : MonoBehaviour
 	IEnumerator MoveLeft()
 	{
 		Direct = MoveDirection.Left;
-		transform.eulerAngles = _directScale[3];
+		transform.eulerAngles = _directAngles[3];
 
 		yield return new WaitForFixedUpdate();
 		if (_colliders.CheckCount())
@@ -184,7 +184,7 @@ public class Enemy : MonoBehaviour
 	IEnumerator MoveRight()
 	{
 		Direct = MoveDirection.Right;
-		transform.eulerAngles = _directScale[2];
+		transform.eulerAngles = _directAngles[2];
 		yield return new WaitForFixedUpdate();
 		if (_colliders.CheckCount())
 		{
