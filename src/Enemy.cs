@@ -131,7 +131,7 @@ public class Enemy : MonoBehaviour
 		if (_colliders.CheckCount())
 		{
 			transform.DOMoveY(transform.position.y + ManagerController.Instance.BlockSize * 2, MoveSpeed).SetEase(Ease.Linear).OnComplete(MoveComplete);
-			if (EnemyManager.Instance.Look)
+			if (EnemyManager.Instance.Lock)
 			{
 				gameObject.transform.DOPause();
 			}
@@ -150,7 +150,7 @@ public class Enemy : MonoBehaviour
 		if (_colliders.CheckCount())
 		{
 			transform.DOMoveY(transform.position.y - ManagerController.Instance.BlockSize * 2, MoveSpeed).SetEase(Ease.Linear).OnComplete(MoveComplete);
-			if (EnemyManager.Instance.Look)
+			if (EnemyManager.Instance.Lock)
 			{
 				gameObject.transform.DOPause();
 			}
@@ -170,7 +170,7 @@ public class Enemy : MonoBehaviour
 		if (_colliders.CheckCount())
 		{
 			transform.DOMoveX(transform.position.x - ManagerController.Instance.BlockSize * 2, MoveSpeed).SetEase(Ease.Linear).OnComplete(MoveComplete);
-			if (EnemyManager.Instance.Look)
+			if (EnemyManager.Instance.Lock)
 			{
 				gameObject.transform.DOPause();
 			}
@@ -189,7 +189,7 @@ public class Enemy : MonoBehaviour
 		if (_colliders.CheckCount())
 		{
 			transform.DOMoveX(transform.position.x + ManagerController.Instance.BlockSize * 2, MoveSpeed).SetEase(Ease.Linear).OnComplete(MoveComplete);
-			if (EnemyManager.Instance.Look)
+			if (EnemyManager.Instance.Lock)
 			{
 				gameObject.transform.DOPause();
 			}

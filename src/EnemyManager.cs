@@ -9,7 +9,7 @@ public class EnemyManager : MonoBehaviour
 	public List<TankInfor> Tanks;
 	public List<GameObject> EnemyPrefabs;
 	public List<Vector2> SpawnPoints;
-	public bool Look;
+	public bool Lock;
 	public float SpawnTime = 3f;
 	float _time;
 	int _spawnIndex;

@@ -34,13 +34,13 @@ public class Gift : MonoBehaviour
 				player.HasShield = false;
 				break;
 			case 1:
-				EnemyManager.Instance.Look = true;
+				EnemyManager.Instance.Lock = true;
 				foreach (Enemy enemy in EnemyManager.Instance.Enemys)
 				{
 					enemy.transform.DOPause();
 				}
 				yield return new WaitForSeconds(Duration);
-				EnemyManager.Instance.Look = false;
+				EnemyManager.Instance.Lock = false;
 				foreach (Enemy enemy in EnemyManager.Instance.Enemys)
 				{
 					enemy.transform.DOPlay();
