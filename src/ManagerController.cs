@@ -158,13 +158,13 @@ public class ManagerController : MonoBehaviour
     public List<PosInfor> RockPos = new List<PosInfor>();
     private void CreateMap(int map)
     {
-        string path = Resources.Load<TextAsset>("Maps/Map" + map).text;
-        var N = JSON.Parse(path);
+        string json = Resources.Load<TextAsset>("Maps/Map" + map).text;
+        var root = JSON.Parse(json);
 
-        NumRow = N["height"].AsInt;
-        NumCol = N["width"].AsInt;
-        var Data = N["layers"].AsArray;
-        foreach (JSONNode item in Data)
+        NumRow = root["height"].AsInt;
+        NumCol = root["width"].AsInt;
+        var layers = root["layers"].AsArray;
+        foreach (JSONNode item in layers)
         {
             if (item["name"].Value == "Terrain")
             {
