@@ -201,21 +201,19 @@ public class ManagerController : MonoBehaviour
     {
         _pos.x = coll * BlockSize;
         _pos.y = -row * BlockSize;
-        Block _block = BlockPrefab.Spawn().GetComponent<Block>();
-        Transform t = _block.transform;
+        Block block = BlockPrefab.Spawn().GetComponent<Block>();
         Vector3 v = _pos - Margin;
         transform.position = v;
-        t.position = v;
+        block.transform.position = v;
 
-        _block.Init(arr[UnityEngine.Random.Range(0, 4)], row, coll, "Brick");
-        _block.transform.SetParent(GameMap);
-        box = null;
-        box = _block.GetComponent<BoxCollider2D>();
+        block.Init(arr[UnityEngine.Random.Range(0, 4)], row, coll, "Brick");
+        block.transform.SetParent(GameMap);
+        box = block.GetComponent<BoxCollider2D>();
         box.enabled = true;
         box.size = BoxSize1;
         box.offset = BoxMargin1;
 
-        Blocks[row, coll] = _block;
+        Blocks[row, coll] = block;
 
     }
 
@@ -247,7 +245,6 @@ public class ManagerController : MonoBehaviour
                     Blocks[i, j].transform.SetParent(GameMap);
                     Blocks[i, j].GetComponent<SpriteRenderer>().sortingOrder = 0;
 
-                    box = null;
                     box = Blocks[i, j].gameObject.GetComponent<BoxCollider2D>();
                     box.enabled = true;
 
@@ -269,7 +266,6 @@ public class ManagerController : MonoBehaviour
                         Blocks[i, j].transform.SetParent(GameMap);
                         Blocks[i, j].GetComponent<SpriteRenderer>().sortingOrder = 0;
 
-                        box = null;
                         box = Blocks[i, j].gameObject.GetComponent<BoxCollider2D>();
                         box.enabled = true;
 
@@ -292,7 +288,6 @@ public class ManagerController : MonoBehaviour
                         Blocks[i, j].transform.SetParent(GameMap);
                         Blocks[i, j].GetComponent<SpriteRenderer>().sortingOrder = 0;
 
-                        box = null;
                         box = Blocks[i, j].gameObject.GetComponent<BoxCollider2D>();
                         box.enabled = true;
 
@@ -571,8 +566,7 @@ public class ManagerController : MonoBehaviour
 
     public void ShowHighScore()
     {
-        int s = GetHighScore();
-        TxtScore.text = s.ToString();
+        TxtScore.text = GetHighScore().ToString();
 
     }
 
