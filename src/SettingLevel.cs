@@ -12,11 +12,11 @@ public class SettingLevel : MonoBehaviour
     void InitStart(){
 
         int count = 1;
-        foreach(Transform child in transform.GetChild(0)){
+        foreach(Transform row in transform.GetChild(0)){
 
-                foreach(Transform child1 in child){
+                foreach(Transform item in row){
 
-                    child1.gameObject.GetComponent<ItemLevel>().SetLevel(count);
+                    item.gameObject.GetComponent<ItemLevel>().SetLevel(count);
                     count += 1;
 
                 }
